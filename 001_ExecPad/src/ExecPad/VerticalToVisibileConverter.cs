@@ -1,0 +1,37 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace ExecPad
+{
+    [ValueConversion(typeof(Dock), typeof(Visibility))]
+    internal class VerticalToVisibileConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is Dock)
+            {
+                switch ((Dock)value)
+                {
+                    case Dock.Left:
+                    case Dock.Right:
+                        return Visibility.Collapsed;
+
+                    case Dock.Top:
+                    case Dock.Bottom:
+                        return Visibility.Visible;
+                }
+            }
+
+            Type t = value.GetType();
+            throw new InvalidOperationException("Unsupported type [" + t.Name + "]");
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
