@@ -96,7 +96,7 @@ namespace ExecPad
                     if (extension == ".dll")
                     {
                         loadSuccess = false;
-                        using (Icon bitmap = DllIcon.LoadResIcon(icon, IconIndex, iconSize.Width, iconSize.Height))
+                        using (Icon bitmap = IconUtilties.DllIcon.LoadResIcon(icon, IconIndex, iconSize.Width, iconSize.Height))
                         {
                             IconImage = ImageUtils.ToWpfBitmap(bitmap.ToBitmap());
                         }

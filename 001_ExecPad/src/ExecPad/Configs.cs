@@ -12,7 +12,7 @@ using Size = System.Drawing.Size;
 
 namespace ExecPad
 {
-    internal class Configs :  BaseConfigs
+    internal abstract class Configs :  BaseConfigs
     {
         public const int MaxSysActions = 12;        
         protected const int CurrentVersion = 15;

@@ -12,6 +12,7 @@ namespace Localizer {
 		public MainWindow ()
 		{
 			InitializeComponent ();
+			MainGrid.CellEditEnding += ((LocalizerModel)DataContext).OnCellUpdated;
 			UpdateKeysState ();
 		}
 

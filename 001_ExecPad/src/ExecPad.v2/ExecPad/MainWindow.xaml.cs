@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Shapes;
-using WPFColorPickerDemo.ColorPicker;
 using Point = System.Windows.Point;
 
 namespace ExecPad

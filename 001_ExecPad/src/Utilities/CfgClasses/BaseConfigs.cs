@@ -9,6 +9,8 @@ namespace Evlavik.Utilities
   public abstract class BaseConfigs : BaseModel
   {
     public abstract string GetFilename();
+    public abstract void Load();
+    public abstract void Save();
     private bool StoreInAppDir;
     private string DirectoryName;
 

@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Input;
+
+namespace Evlavik.Utilities
+{
+  /// <summary>
+  /// Command that runs an action with the command parameter.
+  /// </summary>
+  public class RelayCommand<T> : ICommand
+  {
+    private readonly Action<T> action;
+
+    public RelayCommand(Action<T> action)
+    {
+      this.action = action;
+    }
+
+    public event EventHandler CanExecuteChanged
+    {
+      add { CommandManager.RequerySuggested += value; }
+      remove { CommandManager.RequerySuggested -= value; }
+    }
+
+    public bool CanExecute(object parameter)
+    {
+      return true;
+    }
+
+    public void Execute(object parameter)
+    {
+      action((T)parameter);
+    }
+  }
+}
