@@ -92,6 +92,10 @@ namespace ExecPad
 
                 HotkeyModifier = reader.GetInt32("Application", "HotKeyModifier", 0);
                 HotkeyCode = reader.GetString("Application", "HotKeyCode");
+                if (Version > 10)
+                {
+                    ExplorerLocation = ExplorerFolders.GetFolder(reader.GetString("Application", "ExplorerLocation"));
+                }
 
 
                 if (Version > 7)
@@ -165,7 +169,7 @@ namespace ExecPad
                 writer.SetValue("UseMiddleButton", UseMiddleButton);
                 writer.SetValue("HotKeyModifier", HotkeyModifier);
                 writer.SetValue("HotKeyCode", HotkeyCode);
-                writer.SetValue("ExplorerLocation", (string)ExplorerLocation.Name);
+                writer.SetValue("ExplorerLocation", (string)ExplorerLocation.Key);
                 writer.EndGroup();
                 writer.BeginGroup("Window");
                 writer.SetValue("X", Left);

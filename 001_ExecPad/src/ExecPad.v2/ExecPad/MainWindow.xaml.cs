@@ -22,10 +22,10 @@ namespace ExecPad
         public MainWindow()
         {
             InitializeComponent();
+            MouseHook.MouseUp += MouseHook_MouseUp;
             if (((ExecPadModel)DataContext).Configuration.UseMiddleButton)
             {
                 MouseHook.Subscribe();
-                MouseHook.MouseUp += MouseHook_MouseUp;
             }
         }
 
@@ -88,6 +88,17 @@ namespace ExecPad
             }
         }
 
+        private void AppBtn_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (((ExecPadModel)DataContext).IsArranging)
+            {
+                // While arranging, pressing an item drags it instead of launching it.
+                e.Handled = true;
+                var button = (Button)sender;
+                DragDrop.DoDragDrop(button, button.DataContext, DragDropEffects.Move);
+            }
+        }
+
         private void Window_Closed(object sender, EventArgs e)
         {
             MouseHook.Unsubscribe();
@@ -98,6 +109,7 @@ namespace ExecPad
         {
             var model = (ExecPadModel)DataContext;
 
+            Opacity = model.Configuration.Transparency;
             if (model.Configuration.StartHidden)
                 Hide();
 
@@ -141,6 +153,10 @@ namespace ExecPad
             {
                 e.Effects = DragDropEffects.Link;
             }
+            else if (e.Data.GetDataPresent(typeof(AppItem)))
+            {
+                e.Effects = DragDropEffects.Move;
+            }
             else
             {
                 e.Effects = DragDropEffects.None;
@@ -166,6 +182,20 @@ namespace ExecPad
                     group.Apps.Add(item);
                 }
                 configs.Save();
+            }
+            else if (e.Data.GetDataPresent(typeof(AppItem)))
+            {
+                var group = (AppGroup)((Card)sender).DataContext;
+                var item = (AppItem)e.Data.GetData(typeof(AppItem));
+                var target = (e.OriginalSource as FrameworkElement)?.DataContext as AppItem;
+                if (target != item)
+                {
+                    // Before the item it was dropped on, else at the end; saved when arranging is done.
+                    item.Parent.Apps.Remove(item);
+                    var index = group.Apps.IndexOf(target);
+                    group.Apps.Insert(index < 0 ? group.Apps.Count : index, item);
+                    item.Parent = group;
+                }
             }
         }
 
