@@ -40,7 +40,7 @@ namespace ExecPad
             dialog.EnsureFileExists = true;
             if (!string.IsNullOrEmpty(CmdBox.Text) && Directory.Exists(Path.GetDirectoryName(CmdBox.Text)))
             {
-                dialog.DefaultDirectory = CmdBox.Text;
+                dialog.DefaultDirectory = Path.GetDirectoryName(CmdBox.Text);
             }
             dialog.Filters.Add(new CommonFileDialogFilter("Executable Files", "*.exe;*.com;*.bat;*.cmd;*.lnk"));
             dialog.Filters.Add(new CommonFileDialogFilter("All Files", "*.*"));
@@ -59,7 +59,7 @@ namespace ExecPad
             
             if (!string.IsNullOrEmpty(IconBox.Text) && Directory.Exists(Path.GetDirectoryName(IconBox.Text)))
             {
-                dialog.DefaultDirectory = IconBox.Text;
+                dialog.DefaultDirectory = Path.GetDirectoryName(IconBox.Text);
             }
             dialog.Filters.Add(new CommonFileDialogFilter("Image Files", "*.png;*.jpg;*.bmp;*.gif;*.tiff;*.ico"));
             dialog.Filters.Add(new CommonFileDialogFilter("Exe/Dll Files", "*.exe;*.dll"));

@@ -97,10 +97,10 @@ namespace ExecPad
             Background = Colors.Black;
         }
 
-        public WorldClock(ConfigReader Reader, string Group)
+        public WorldClock(ConfigReader Reader, string Group) : this()
         {
             Name = Reader.GetString(Group, "Name");
-            Timezone = TimeZones.FindByID(Reader.GetString(Group, "TimeZone"));
+            Timezone = TimeZones.FindByID(Reader.GetString(Group, "TimeZone")) ?? TimeZoneInfo.Local;
             ShowClock = Reader.GetBoolean(Group, "ShowClock", false);
 
             Foreground = Reader.GetColour(Group, "Foreground", Foreground);
@@ -126,7 +126,9 @@ namespace ExecPad
 
         public object Clone()
         {
-            return this.MemberwiseClone();
+            var clock = (WorldClock)this.MemberwiseClone();
+            clock.ResetForegroundCmd = clock.ResetBackgroundCmd = clock.ShowCalendarCmd = null;
+            return clock;
         }
 
         async private void OnShowCalendar()

@@ -93,6 +93,8 @@ namespace Localizer {
 				lst.Sort ((e1, e2) => e1.EnglishValue.CompareTo (e2.EnglishValue));
 				StringMessages = new ObservableCollection<StringEntry> (lst);
 			} catch (FileNotFoundException) {
+				StringMessages = new ObservableCollection<StringEntry> ();
+				MessageBox.Show (Properties.Resources.FileNotFound, Properties.Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 		}
 
@@ -110,7 +112,7 @@ namespace Localizer {
 				string fn = Path.GetFileNameWithoutExtension (FilePath);
 				string ext = Path.GetExtension (fn);
 
-				LanguageCode = ext.Substring (1);
+				LanguageCode = ext.Length > 0 ? ext.Substring (1) : "en";
 
 				foreach (StringEntry se in StringMessages) {
 					se.MsgValue = null;
@@ -133,6 +135,8 @@ namespace Localizer {
 				CurrentFilename = FilePath;
 			} catch (FileNotFoundException) {
 				MessageBox.Show (Properties.Resources.FileNotFound, Properties.Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Error);
+			} catch (XmlException ex) {
+				MessageBox.Show (ex.Message, Properties.Resources.AppName, MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 		}
 

@@ -92,6 +92,7 @@ namespace Localizer {
 				switch (MessageBox.Show (Localizer.Properties.Resources.AskSave, Localizer.Properties.Resources.AppName, MessageBoxButton.YesNoCancel, MessageBoxImage.Warning)) {
 				case MessageBoxResult.Yes:
 					SaveData ();
+					e.Cancel = vm.Modified;
 					break;
 				case MessageBoxResult.Cancel:
 					e.Cancel = true;

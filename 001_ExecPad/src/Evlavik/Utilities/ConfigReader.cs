@@ -38,7 +38,7 @@ namespace Evlavik.Utilities
     {
       try
       {
-        return int.Parse(Root.Attribute("Version").Value, CultureInfo.InvariantCulture.NumberFormat);
+        return int.Parse(Root.Attribute("Version")?.Value ?? "0", CultureInfo.InvariantCulture.NumberFormat);
       }
       catch (FormatException)
       {
@@ -67,7 +67,7 @@ namespace Evlavik.Utilities
     /// <returns></returns>
     public bool IsValueExists(string Group, string Value)
     {
-      return Root.Element(Group).Attribute(Value) != null;
+      return Root.Element(Group)?.Attribute(Value) != null;
     }
 
 
@@ -102,7 +102,7 @@ namespace Evlavik.Utilities
       /// Read in the string and then convert into int, so this code is
       /// independant of .NET remoting and is integer size agnostic.
       /// </summary>
-      var attr = Root.Element(Group).Attribute(Key);
+      var attr = Root.Element(Group)?.Attribute(Key);
       if (attr == null)
       {
         return DefaultValue;

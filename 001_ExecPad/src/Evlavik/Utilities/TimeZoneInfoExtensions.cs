@@ -46,7 +46,7 @@ namespace Evlavik.Utilities
       var end = adjustment.DaylightTransitionEnd;
       if (end.Month < start.Month)
       {
-        end = GetAdjustment(adjustments, year + 1).DaylightTransitionEnd;
+        end = (GetAdjustment(adjustments, year + 1) ?? adjustment).DaylightTransitionEnd;
         ayear++;
       }
 

@@ -147,7 +147,7 @@ namespace ExecPad
 
         private async void SaveConfigs()
         {
-            await Task.Run(() =>
+            await Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 if (!IsArranging)
                     configs.Save();
