@@ -78,7 +78,7 @@ namespace ExecPad
             if (string.IsNullOrEmpty(filename))
             {
 				IconPickBox.ItemsSource =
-					new ReadOnlyCollection<DllIcon>((IList<DllIcon>)DefIconList);
+					new ReadOnlyCollection<DllIcon>(DefIconList);
 				IconPickBox.SelectedValue = 0;
 				return;
             }
@@ -108,7 +108,7 @@ namespace ExecPad
 						DllIcons.Add(new DllIcon { IconIndex = 0, IconImage = Evlavik.Utilities.ImageUtils.ToWpfBitmap(myIcon.ToBitmap())});
 
 						IconPickBox.ItemsSource =
-							new ReadOnlyCollection<DllIcon>((IList<DllIcon>)DllIcons);
+							new ReadOnlyCollection<DllIcon>(DllIcons);
 					}
 
 				}
@@ -123,7 +123,7 @@ namespace ExecPad
 					DllIcons.Add(new DllIcon { IconIndex = 0, IconImage = Evlavik.Utilities.ImageUtils.ToWpfBitmap(Evlavik.Utilities.ImageUtils.LoadImage(filename, new System.Drawing.Size(Convert.ToInt32(SystemParameters.IconWidth), Convert.ToInt32(SystemParameters.IconHeight))))});
 
 					IconPickBox.ItemsSource =
-						new ReadOnlyCollection<DllIcon>((IList<DllIcon>)DllIcons);
+						new ReadOnlyCollection<DllIcon>(DllIcons);
 				}
                 IconPickBox.SelectedValue = 0;
             }
@@ -171,7 +171,7 @@ namespace ExecPad
 				NativeMethods.FreeLibrary(hModule);
 			}
 
-			return new ReadOnlyCollection<DllIcon>((IList<DllIcon>)DllIcons);
+			return new ReadOnlyCollection<DllIcon>(DllIcons);
 		}
 
 	}

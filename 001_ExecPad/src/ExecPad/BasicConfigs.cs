@@ -110,13 +110,11 @@ namespace ExecPad
 
                 Groups = new ObservableCollection<AppGroup>(reader.GetGroupList<AppGroup>("Group", (System.Collections.Generic.List<AppGroup> list, XElement groupNode) =>
                 {
-                    AppGroup group;
-                    group = new AppGroup();
+                    AppGroup group = new AppGroup();
                     group.Name = groupNode.Attribute("Name").Value;
 					foreach (XElement appNode in groupNode.Elements("Item"))
                     {
-						AppItem item;
-						item = new AppItem();
+						AppItem item = new AppItem();
 						item.Parent = group;
 						item.Name = appNode.Attribute("Name").Value;
                         item.IconPath = GetXmlString(appNode.Attribute("IconPath").Value);
@@ -169,7 +167,7 @@ namespace ExecPad
                 writer.SetValue("UseMiddleButton", UseMiddleButton);
                 writer.SetValue("HotKeyModifier", HotkeyModifier);
                 writer.SetValue("HotKeyCode", HotkeyCode);
-                writer.SetValue("ExplorerLocation", (string)ExplorerLocation.Key);
+                writer.SetValue("ExplorerLocation", ExplorerLocation.Key);
                 writer.EndGroup();
                 writer.BeginGroup("Window");
                 writer.SetValue("X", Left);

@@ -23,8 +23,7 @@ namespace ExecPad
 			{
                 if (e.NewValue != null && ((bool)e.NewValue))
                 {
-                    bool show = true;
-                    uie.Visibility = show ? Visibility.Collapsed : Visibility.Visible;
+                    uie.Visibility = Visibility.Collapsed;
                 }
 			}
 		}

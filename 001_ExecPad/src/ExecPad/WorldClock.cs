@@ -139,7 +139,7 @@ namespace ExecPad
             };
 
             //show the dialog
-            var result = await DialogHost.Show(view, "CalendarDialog");
+            await DialogHost.Show(view, "CalendarDialog");
         }
     }
 }

@@ -6,9 +6,7 @@ namespace Evlavik.Utilities
   {
     public static DateTime? GetTransitionBegin(this TimeZoneInfo timeZone, int year)
     {
-      var time = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
       var adjustments = timeZone.GetAdjustmentRules();
-      var ayear = year;
       if (adjustments.Length == 0)
       {
         return null;
@@ -23,12 +21,11 @@ namespace Evlavik.Utilities
       {
         return new DateTime(year, transition.Month, transition.Day, transition.TimeOfDay.Hour, transition.TimeOfDay.Minute, transition.TimeOfDay.Second);
       }
-      return GetTransitionDate(transition, ayear);
+      return GetTransitionDate(transition, year);
     }
 
     public static DateTime? GetTransitionEnd(this TimeZoneInfo timeZone, int year)
     {
-      var time = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
       var adjustments = timeZone.GetAdjustmentRules();
       var ayear = year;
       if (adjustments.Length == 0)
