@@ -17,7 +17,7 @@ namespace ExecPad
         public BasicConfigs() : base()
         {
             HotkeyCode = "F2";
-            HotkeyModifier = 8;
+            HotkeyModifier = (int)Native.MOD.WIN;
 
             Transparency = 1;           // Opaque
             CentreWin = false;
@@ -51,7 +51,7 @@ namespace ExecPad
 
 
             SysActionOptions = new ObservableCollection<BoolOption>();
-            for (int j = 1; j <= 12; j++)
+            for (int j = 1; j <= MaxSysActions; j++)
             {
                 SysActionOptions.Add(new BoolOption(true));
             }
@@ -158,7 +158,7 @@ namespace ExecPad
 
             try
             {
-                writer = new ConfigWriter(GetFilename(), 15);
+                writer = new ConfigWriter(GetFilename(), CurrentVersion);
                 writer.BeginGroup("Application");
                 writer.SetValue("Transparency", Transparency);
                 writer.SetValue("StartHidden", StartHidden);

@@ -16,7 +16,7 @@ namespace ExecPad
         public FullConfigs()
         {
             HotkeyCode = "F2";
-            HotkeyModifier = 8;
+            HotkeyModifier = (int)Native.MOD.WIN;
             Transparency = 1;
             CentreWin = false;
             StartHidden = false;
@@ -40,7 +40,7 @@ namespace ExecPad
             ShowClocks = false;
 
             SysActionOptions = new ObservableCollection<BoolOption>();
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MaxSysActions; i++)
             {
                 SysActionOptions.Add(new BoolOption(true));
             }
@@ -94,7 +94,7 @@ namespace ExecPad
                     if (Version > 14)
                     {
                         ShowSysAction = reader.GetBoolean("SysAction", "Show", false);
-                        for (int i = 0; i < 12; i++)
+                        for (int i = 0; i < MaxSysActions; i++)
                         {
                             SysActionOptions[i].Option = reader.GetBoolean("SysAction", "Option" + i.ToString(NumberFormatInfo.InvariantInfo), true);
                         }
@@ -198,7 +198,7 @@ namespace ExecPad
             ConfigWriter writer = null;
             try
             {
-                writer = new ConfigWriter(GetFilename(), 15);
+                writer = new ConfigWriter(GetFilename(), CurrentVersion);
                 writer.BeginGroup("Application");
                 writer.SetValue("Transparency", Transparency);
                 writer.SetValue("CentreWin", CentreWin);
@@ -215,7 +215,7 @@ namespace ExecPad
                 writer.SetValue("Position", SysActionPos.ToString());
                 writer.SetValue("Show", ShowSysAction);
                 writer.SetValue("Background", SysActionBackground);
-                for (int i = 0; i < 12; i++)
+                for (int i = 0; i < MaxSysActions; i++)
                 {
                     writer.SetValue("Option" + i.ToString(NumberFormatInfo.InvariantInfo), SysActionOptions[i].Option);
                 }
