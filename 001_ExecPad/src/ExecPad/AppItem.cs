@@ -84,7 +84,7 @@ namespace ExecPad
 
         public void LoadIcon(Size iconSize)
         {
-            bool loadSuccess = true;
+            bool loadShellIcon = true;
             var exec = ExpandEnvironmentVariables(Command);
 
             if (!string.IsNullOrEmpty(IconPath))
@@ -95,7 +95,7 @@ namespace ExecPad
                     string extension = GetExtension(icon).ToLower();
                     if (extension == ".dll")
                     {
-                        loadSuccess = false;
+                        loadShellIcon = false;
                         using (Icon bitmap = IconUtilties.DllIcon.LoadResIcon(icon, IconIndex, iconSize.Width, iconSize.Height))
                         {
                             IconImage = ImageUtils.ToWpfBitmap(bitmap.ToBitmap());
@@ -109,13 +109,13 @@ namespace ExecPad
                     else
                     {
                         // load as image file
-                        loadSuccess = false;
+                        loadShellIcon = false;
                         IconImage = ImageUtils.ToWpfBitmap(ImageUtils.LoadImage(icon, iconSize));
                     }
                 }
             }
 
-            if (loadSuccess)
+            if (loadShellIcon)
             {
                 int IconAttributes = ShellIcon.IconExtraLarge;
                 switch (iconSize.Width)

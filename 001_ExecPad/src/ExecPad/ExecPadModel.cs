@@ -102,7 +102,7 @@ namespace ExecPad
         public ICommand DeleteItemCommand => DeleteItemCmd ?? (DeleteItemCmd = new RelayCommand<AppItem>((param) => { OnDeleteItem(param); }));
         public ICommand OptionCommand => OptionCmd ?? (OptionCmd = new RelayCommand<object>((param) => { OnOption(); }));
         public ICommand SystemCommand => SystemCmd ?? (SystemCmd = new RelayCommand<SystemActionType>((param) => { OnSystemAction(param); }));
-        public ICommand ArrangeCommand => ArrangeCmd ?? (ArrangeCmd = new RelayCommand<object>((param) => { OnArrage(); }));
+        public ICommand ArrangeCommand => ArrangeCmd ?? (ArrangeCmd = new RelayCommand<object>((param) => { OnArrange(); }));
 
         public Configs Configuration
         {
@@ -323,7 +323,7 @@ namespace ExecPad
             }
         }
 
-        private void OnArrage()
+        private void OnArrange()
         {
             IsArranging = !IsArranging;
             if (IsArranging)
